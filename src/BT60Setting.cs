@@ -376,7 +376,7 @@ namespace BT60Setting
                 fSend = Send_GetParity;
                 if (fnc_Write("GL\r\n", 4) == false) goto ExitM;
 
-                ComForm.SetProg(ComForm.Prg_Bar, 60);    //プログレスバー表示
+                ComForm.SetProg(ComForm.Prg_Bar, 72);    //プログレスバー表示
 
                 //*******************************
                 //***  StopBits取得            ***
