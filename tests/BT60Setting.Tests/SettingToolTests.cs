@@ -84,7 +84,7 @@ namespace BT60Setting.Tests
         }
 
         [Fact]
-        public void Set_SevenNoneOneOn477_IsRefused()
+        public void Set_AnsweredNoOrSevenNoneOneOn477_LeavesTheAdapter()
         {
             using (var adapter = new Adapter())
             {
@@ -94,11 +94,48 @@ namespace BT60Setting.Tests
                     BT60Setting screen = ui.Connect();
                     Ui.Find<ComboBox>(screen, "Cmb_DataBits").SelectedIndex = 1;
                     Ui.Click(screen, "Btn_Set");
-                    Assert.Equal(new[] { "REX-BT60HID", "設定エラー" }, ui.Dialogs);
+                    Assert.True(Ui.Find<Button>(screen, "Btn_Set").Enabled);
+                    Ui.Click(screen, "Btn_Set");
+                    Assert.Equal(new[] { "REX-BT60HID", "REX-BT60HID", "設定エラー" }, ui.Dialogs);
                     Assert.False(screen.IsDisposed);
-                }, Yes, OK);
+                }, No, Yes, OK);
                 Assert.Equal(before, adapter.Text);
             }
+        }
+
+        [Fact]
+        public void Set_Firmware630_AlsoPutsTheAdapterInHidMode()
+        {
+            using (var adapter = new Adapter(version: "Ver 6.30"))
+            {
+                Ui.Run(ui =>
+                {
+                    BT60Setting screen = ui.Connect();
+                    Ui.Find<ComboBox>(screen, "Cmb_StopBits").SelectedIndex = 1;
+                    Ui.Click(screen, "Btn_Set");
+                    Assert.True(screen.IsDisposed);
+                }, Yes, OK);
+                Assert.Equal("256", adapter["stopbits"]);
+                Assert.Equal("6", adapter["hid"]);
+                Assert.Equal("6", adapter["mode"]);
+                Assert.Equal("0", adapter["7bit"]);
+            }
+        }
+
+        [Fact]
+        public void Connect_PortWithoutAdapter_TriesFiveTimesThenShowsTheScreen()
+        {
+            var adapter = new Adapter();
+            Ui.Run(ui =>
+            {
+                ui.Com = new ComSetting();
+                ui.Com.Show();
+                adapter.Dispose();
+                Ui.Click(ui.Com, "Btn_Connect");
+                BT60Setting screen = Application.OpenForms.OfType<BT60Setting>().Single();
+                Assert.Equal(Enumerable.Repeat("オープンエラー", 5), ui.Dialogs);
+                Assert.True(screen.Visible);
+            });
         }
 
         [Fact]
@@ -131,22 +168,29 @@ namespace BT60Setting.Tests
         }
 
         [Fact]
-        public void ModeChange_SlaveToMasterOn477_SetsRemoteAddressFirst()
+        public void ModeChange_SlaveToMasterOn477_SetsRemoteAddressFirst_AndBack()
         {
             using (var adapter = new Adapter())
             {
                 Ui.Run(ui =>
                 {
                     BT60Setting screen = ui.Connect();
-                    typeof(BT60Setting).GetMethod("Btn_Mode_Click", BindingFlags.Instance | BindingFlags.NonPublic)
-                        .Invoke(screen, new object[] { null, EventArgs.Empty });
+                    MethodInfo modeClick = typeof(BT60Setting).GetMethod("Btn_Mode_Click", BindingFlags.Instance | BindingFlags.NonPublic);
+                    modeClick.Invoke(screen, new object[] { null, EventArgs.Empty });
                     Ui.Settle();
                     Assert.Equal(new[] { "REX-BT60HID", "REX-BT60HID" }, ui.Dialogs);
                     Assert.Equal("マスター", Ui.Find<Label>(screen, "Lbl_Mode").Text);
                     Assert.False(Ui.Find<GroupBox>(screen, "groupBox2").Visible);
-                }, OK, OK);
-                Assert.Equal("012345678901", adapter["remote"]);
-                Assert.Equal("3", adapter["mode"]);
+                    Assert.Equal("012345678901", adapter["remote"]);
+                    Assert.Equal("3", adapter["mode"]);
+
+                    // Master back to slave: no warning, SM,0.
+                    modeClick.Invoke(screen, new object[] { null, EventArgs.Empty });
+                    Ui.Settle();
+                    Assert.Equal("スレーブ", Ui.Find<Label>(screen, "Lbl_Mode").Text);
+                    Assert.Equal("0", adapter["mode"]);
+                    Assert.Equal(3, ui.Dialogs.Count);
+                }, OK, OK, OK);
             }
         }
 
