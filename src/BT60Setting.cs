@@ -1799,7 +1799,8 @@ namespace BT60Setting
         /// <summary>
         /// Runs on every close, including the one started from Btn_Exit_Click. Before closing the
         /// port it sends a reboot when the port is still open. If there are unsaved changes and the
-        /// user answers No, e.Cancel keeps the form open.
+        /// user answers No, e.Cancel keeps the form open; after Btn_Exit_Click has confirmed the
+        /// exit and cleared ComForm, it does not ask again.
         /// </summary>
         private void BT60Setting_FormClosing(object sender, FormClosingEventArgs e)
         {
@@ -1823,7 +1824,7 @@ namespace BT60Setting
                 ComForm = null;
                 return;
             }
-            else
+            else if (ComForm != null)
             {
 
                 DialogResult dlgresult = MessageBox.Show("通信設定が反映されていません。\n(変更箇所を反映させるには[設定]をクリックしてください。)\n終了してもよろしいですか？", "REX-BT60HID", MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);

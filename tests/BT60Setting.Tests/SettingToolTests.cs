@@ -168,6 +168,24 @@ namespace BT60Setting.Tests
         }
 
         [Fact]
+        public void Exit_WithUnappliedChange_YesThenOk_EndsWithoutAskingAgain()
+        {
+            using (var adapter = new Adapter())
+            {
+                Ui.Run(ui =>
+                {
+                    BT60Setting screen = ui.Connect();
+                    Ui.Find<ComboBox>(screen, "Cmb_Parity").SelectedIndex = 1;
+                    Ui.Click(screen, "Btn_Exit");
+                    Assert.Equal(new[] { "REX-BT60HID", "MsgHIDReset" }, ui.Dialogs);
+                    Assert.True(ui.Com.IsDisposed);
+                    Assert.True(screen.IsDisposed);
+                }, Yes, OK);
+                Assert.Equal("6", adapter["hid"]);
+            }
+        }
+
+        [Fact]
         public void ModeChange_SlaveToMasterOn477_SetsRemoteAddressFirst_AndBack()
         {
             using (var adapter = new Adapter())
