@@ -804,8 +804,8 @@ namespace BT60Setting
         /// Runs on the port's worker thread, not the UI thread, so every control update goes
         /// through the SetText/SetLbl/SetCombo/Visable* helpers. It collects one reply, judges it
         /// by the current fSend, sets fRecv and then signals hEvent so that fnc_Write stops
-        /// waiting. Any case that returns early or fails to call Set leaves fnc_Write blocked until
-        /// its timeout, or forever for Send_GetSetting and Send_GetStopBits.
+        /// waiting. A rejected command ("?") or an exception also signals hEvent, with fRecv NG. A
+        /// settings dump without "Rem=" is not signalled and leaves fnc_Write waiting forever.
         /// </summary>
         private void SerialPort_DataReceived(object sender, System.IO.Ports.SerialDataReceivedEventArgs e)
         {
@@ -891,11 +891,11 @@ namespace BT60Setting
                 strmsg = Encoding.GetEncoding("shift_jis").GetString(byteRxData);
                 const byte StartPoint = 0;
 
-                // A lone "?" line is the adapter rejecting the command. The handler returns
-                // without signalling hEvent, so fnc_Write waits out its full timeout and then
-                // reports an error, or never returns for the states that wait with no limit.
+                // A lone "?" line is the adapter rejecting the command. hEvent is signalled with
+                // fRecv still NG, so fnc_Write reports a receive error at once.
                 if ((strmsg.Substring(0, 3) == "?\r\n") && (byteRxPoint == 3))
                 {
+                    hEvent.Set();
                     return;
                 }
                 switch (fSend)
@@ -1201,8 +1201,7 @@ namespace BT60Setting
                             index = StartPoint;
                             strtemp = strmsg.Substring(index, strmsg.Length - index);
                             // If the reply has no CRLF, IndexOf returns -1, Substring throws, and
-                            // the outer catch shows an error. hEvent is then not set, so the
-                            // caller waits out its timeout.
+                            // the outer catch shows an error, then signals hEvent with fRecv NG.
                             s = strtemp.IndexOf("\r\n");
                             strtemp = strmsg.Substring(index, s);
                             SetLbl(Lbl_BluetoothAdrs, strtemp);
@@ -1537,11 +1536,15 @@ namespace BT60Setting
             {
                 //マルチスレッドタイムアウトエラー時表示
                 DialogResult dlgresult = MessageBox.Show(TimeoutExc.Message, "タイムアウトエラー", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                fRecv = Recv_NG;
+                hEvent.Set();
             }
             catch (Exception exc)
             {
                 //マルチスレッドエラー時表示
                 DialogResult dlgresult = MessageBox.Show(exc.Message, "受信エラー", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                fRecv = Recv_NG;
+                hEvent.Set();
             }
 
         }

@@ -32,6 +32,17 @@ namespace BT60Setting.Tests
                     Assert.Empty(ui.Dialogs);
                 });
             }
+            // GQ rejected ("?"): a receive error at once, then the screen.
+            using (var adapter = new Adapter(stopBits: "x"))
+            {
+                Ui.Run(ui =>
+                {
+                    BT60Setting screen = ui.Connect();
+                    Assert.Equal(new[] { "REX-BT60HID" }, ui.Dialogs);
+                    Assert.Equal(72, ui.Com.Prg_Bar.Value);
+                    Assert.True(screen.Visible);
+                }, OK);
+            }
         }
 
         [Fact]
