@@ -956,9 +956,9 @@ namespace BT60Setting
                         // label missing from the dump is simply skipped.
                         if (index > 0)
                         {
-                            strtemp = strmsg.Substring(Convert.ToInt32(index), strmsg.Length - index);
+                            strtemp = strmsg.Substring(index, strmsg.Length - index);
                             s = strtemp.IndexOf("\r\n");
-                            strtemp = strmsg.Substring(Convert.ToInt32(index) + 4, s - 4);
+                            strtemp = strmsg.Substring(index + 4, s - 4);
                             SetLbl(Lbl_BluetoothAdrs, strtemp);
                         }
 
@@ -966,9 +966,9 @@ namespace BT60Setting
                         index = strmsg.IndexOf("Baudrt(SW4)=");
                         if (index > 0)
                         {
-                            strtemp = strmsg.Substring(Convert.ToInt32(index), strmsg.Length - index);
+                            strtemp = strmsg.Substring(index, strmsg.Length - index);
                             s = strtemp.IndexOf("\r\n");
-                            strtemp = strmsg.Substring(Convert.ToInt32(index) + 12, s - 12);
+                            strtemp = strmsg.Substring(index + 12, s - 12);
                             // The adapter reports rates of 19200 and above in a shortened form
                             // ("19.2", "115K"). The combo index set here must match the item order
                             // added in BT60Setting_Load and the SU codes sent in SetSetting.
@@ -1021,9 +1021,9 @@ namespace BT60Setting
                             index = strmsg.IndexOf("Baudrt=");
                             if (index > 0)
                             {
-                                strtemp = strmsg.Substring(Convert.ToInt32(index), strmsg.Length - index);
+                                strtemp = strmsg.Substring(index, strmsg.Length - index);
                                 s = strtemp.IndexOf("\r\n");
-                                strtemp = strmsg.Substring(Convert.ToInt32(index) + 7, s - 7);
+                                strtemp = strmsg.Substring(index + 7, s - 7);
                                 if (strtemp == "1200")
                                 {
                                     SetCombo(Cmb_BaudRate, 0);
@@ -1072,9 +1072,9 @@ namespace BT60Setting
                         index = strmsg.IndexOf("Parity=");
                         if (index > 0)
                         {
-                            strtemp = strmsg.Substring(Convert.ToInt32(index), strmsg.Length - index);
+                            strtemp = strmsg.Substring(index, strmsg.Length - index);
                             s = strtemp.IndexOf("\r\n");
-                            strtemp = strmsg.Substring(Convert.ToInt32(index) + 7, s - 7);
+                            strtemp = strmsg.Substring(index + 7, s - 7);
                             // Parity and data bits come in one field. An entry with a "- 7BIT"
                             // suffix selects 7 data bits. "Odd " includes a trailing space that
                             // the comparison depends on.
@@ -1114,9 +1114,9 @@ namespace BT60Setting
                         index = strmsg.IndexOf("Mode  =");
                         if (index > 0)
                         {
-                            strtemp = strmsg.Substring(Convert.ToInt32(index), strmsg.Length - index);
+                            strtemp = strmsg.Substring(index, strmsg.Length - index);
                             s = strtemp.IndexOf("\r\n");
-                            strtemp = strmsg.Substring(Convert.ToInt32(index) + 7, s - 7);
+                            strtemp = strmsg.Substring(index + 7, s - 7);
                             if (strtemp == "Slav")
                             {
                                 SetCombo(Cmb_Mode, 0);
@@ -1133,9 +1133,9 @@ namespace BT60Setting
                         index = strmsg.IndexOf("Rem=");
                         if (index > 0)
                         {
-                            strtemp = strmsg.Substring(Convert.ToInt32(index), strmsg.Length - index);
+                            strtemp = strmsg.Substring(index, strmsg.Length - index);
                             s = strtemp.IndexOf("\r\n");
-                            strtemp = strmsg.Substring(Convert.ToInt32(index) + 4, s - 4);
+                            strtemp = strmsg.Substring(index + 4, s - 4);
                             if (strtemp == "NONE SET")
                             {
                                 SetText(Txt_BluetoothAdrs_Master, "");
@@ -1422,7 +1422,7 @@ namespace BT60Setting
                             s = strtemp.IndexOf("\r\n");
                             if (s > 2)
                             {
-                                strtemp = strmsg.Substring(Convert.ToInt32(index) + 2, s - 2);
+                                strtemp = strmsg.Substring(index + 2, s - 2);
                             }
 
                             fRecv = Recv_OK;
