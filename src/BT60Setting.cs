@@ -155,7 +155,7 @@ namespace BT60Setting
 
                     System.Threading.Thread.Sleep(1000);
 
-                    DialogResult dlgresult = MessageBox.Show(exc.Message, "オープンエラー", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    MessageBox.Show(exc.Message, "オープンエラー", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
             } while (i < 5);
         }
@@ -237,14 +237,14 @@ namespace BT60Setting
                 Btn_Set.Enabled = false;
 
                 //マルチスレッドタイムアウトエラー時表示
-                DialogResult dlgresult = MessageBox.Show(TimeoutExc.Message, "タイムアウトエラー", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(TimeoutExc.Message, "タイムアウトエラー", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             catch (Exception exc)
             {
                 Btn_Set.Enabled = false;
 
                 //マルチスレッドエラー時表示
-                DialogResult dlgresult = MessageBox.Show(exc.Message, "受信エラー", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(exc.Message, "受信エラー", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             Visible = true;
             this.WindowState = FormWindowState.Normal;
@@ -302,7 +302,7 @@ namespace BT60Setting
                 {
                     strmsg = string.Format("タイムアウトエラー({0:D})", fSend);
                     fSend = Send_xxxxx;
-                    DialogResult dlgresult = MessageBox.Show(strmsg, "REX-BT60HID", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    MessageBox.Show(strmsg, "REX-BT60HID", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return false;
                 }
             }
@@ -311,7 +311,7 @@ namespace BT60Setting
             if (fRecv == Recv_NG)
             {
                 strmsg = string.Format("受信データエラー({0:D})", fSend);
-                DialogResult dlgresult = MessageBox.Show(strmsg, "REX-BT60HID", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(strmsg, "REX-BT60HID", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return false;
             }
             // This short pause comes after every successful command, before the next one is sent.
@@ -405,12 +405,12 @@ namespace BT60Setting
             catch (System.TimeoutException TimeoutExc)
             {
                 //マルチスレッドタイムアウトエラー時表示
-                DialogResult dlgresult = MessageBox.Show(TimeoutExc.Message, "タイムアウトエラー", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(TimeoutExc.Message, "タイムアウトエラー", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             catch (Exception exc)
             {
                 //マルチスレッドエラー時表示
-                DialogResult dlgresult = MessageBox.Show(exc.Message, "受信エラー", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(exc.Message, "受信エラー", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
         // This label is reached on success as well as on failure or exception.
@@ -428,7 +428,7 @@ namespace BT60Setting
             //---------------------------------
             if ((fVersion == 477) && (Cmb_DataBits.SelectedIndex == 1) && (Cmb_Parity.SelectedIndex == 0) && (Cmb_StopBits.SelectedIndex == 0))
             {
-                DialogResult dlgresult = MessageBox.Show("ファームウェアVer4.77では\n[データビット:7][パリティ:なし][ストップビット:1]\nの組み合わせはご使用いただけません。", "設定エラー", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("ファームウェアVer4.77では\n[データビット:7][パリティ:なし][ストップビット:1]\nの組み合わせはご使用いただけません。", "設定エラー", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
             try
@@ -555,18 +555,18 @@ namespace BT60Setting
 
                 fSetting = true;
                 fSetFinish = true;
-                DialogResult dlgresult = MessageBox.Show("REX-BT60HIDの設定を変更しました", "REX-BT60HID", MessageBoxButtons.OK);
+                MessageBox.Show("REX-BT60HIDの設定を変更しました", "REX-BT60HID", MessageBoxButtons.OK);
                 Btn_Exit_Click(sender, e);
             }
             catch (System.TimeoutException TimeoutExc)
             {
                 //マルチスレッドタイムアウトエラー時表示
-                DialogResult dlgresult = MessageBox.Show(TimeoutExc.Message, "タイムアウトエラー", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(TimeoutExc.Message, "タイムアウトエラー", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             catch (Exception exc)
             {
                 //マルチスレッドエラー時表示
-                DialogResult dlgresult = MessageBox.Show(exc.Message, "受信エラー", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(exc.Message, "受信エラー", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
         ExitM:
@@ -1535,14 +1535,14 @@ namespace BT60Setting
             catch (System.TimeoutException TimeoutExc)
             {
                 //マルチスレッドタイムアウトエラー時表示
-                DialogResult dlgresult = MessageBox.Show(TimeoutExc.Message, "タイムアウトエラー", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(TimeoutExc.Message, "タイムアウトエラー", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 fRecv = Recv_NG;
                 hEvent.Set();
             }
             catch (Exception exc)
             {
                 //マルチスレッドエラー時表示
-                DialogResult dlgresult = MessageBox.Show(exc.Message, "受信エラー", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(exc.Message, "受信エラー", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 fRecv = Recv_NG;
                 hEvent.Set();
             }
@@ -1684,17 +1684,17 @@ namespace BT60Setting
             FinishM:
                 fSetting = true;
                 flg = true;
-                DialogResult dlgresult = MessageBox.Show("REX-BT60HIDのモードを変更しました", "REX-BT60HID", MessageBoxButtons.OK);
+                MessageBox.Show("REX-BT60HIDのモードを変更しました", "REX-BT60HID", MessageBoxButtons.OK);
             }
             catch (System.TimeoutException TimeoutExc)
             {
                 //マルチスレッドタイムアウトエラー時表示
-                DialogResult dlgresult = MessageBox.Show(TimeoutExc.Message, "タイムアウトエラー", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(TimeoutExc.Message, "タイムアウトエラー", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             catch (Exception exc)
             {
                 //マルチスレッドエラー時表示
-                DialogResult dlgresult = MessageBox.Show(exc.Message, "受信エラー", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(exc.Message, "受信エラー", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         ExitM:
             if (SerialPort.IsOpen == true)
