@@ -1161,10 +1161,7 @@ namespace BT60Setting
                             // "Ver 4.77". An unrecognised version leaves fVersion at its previous
                             // value, which is 477 from BT60Setting_Load, and the reply still
                             // counts as OK.
-                            const byte z = StartPoint;
-                            strtemp = strmsg.Substring(z, strmsg.Length - z);
-                            s = 8;
-                            strtemp = strmsg.Substring(z, s);
+                            strtemp = strmsg.Substring(StartPoint, 8);
                             SetLbl(Lbl_FirmVersion, strtemp);
                             if (strtemp.Substring(0, 8) == "Ver 4.77")
                             {
