@@ -32,7 +32,7 @@ namespace BT60Setting
         public const byte Send_GetFirmVersion = 17;
         public const byte Send_GetDIPSW = 18;
 
-        public const byte Send_xxxxx = 255;
+        public const byte Send_None = 255;
 
 
         //###################################################
@@ -165,7 +165,7 @@ namespace BT60Setting
         //######################################
         private void BT60Setting_Load(object sender, EventArgs e)
         {
-            fSend = Send_xxxxx;
+            fSend = Send_None;
             fRecv = Recv_NG;
             // 477 is the default. It enables the data bits query and the 7/N/1 restriction until
             // the firmware reply sets a different value.
@@ -296,12 +296,12 @@ namespace BT60Setting
             }
             else
             {
-                // All other commands wait up to 50 seconds. On timeout fSend is set to Send_xxxxx,
+                // All other commands wait up to 50 seconds. On timeout fSend is set to Send_None,
                 // so a late reply makes the receive loop stop at its first chunk.
                 if (hEvent.WaitOne(50000) == false)
                 {
                     strmsg = string.Format("タイムアウトエラー({0:D})", fSend);
-                    fSend = Send_xxxxx;
+                    fSend = Send_None;
                     MessageBox.Show(strmsg, "REX-BT60HID", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return false;
                 }
@@ -820,8 +820,8 @@ namespace BT60Setting
                 string strmsg;
                 string strtemp;
 
-                byte E10 = 0;
-                byte fSetModeTimeout = 0;
+                byte lineFeeds = 0;
+                byte emptyPolls = 0;
 
                 while (true)
                 {
@@ -836,7 +836,7 @@ namespace BT60Setting
                     System.Threading.Thread.Sleep(50);
                     if (byteRxByte > 0)
                     {
-                        fSetModeTimeout = 0;
+                        emptyPolls = 0;
                         // The full settings dump is treated as complete only after the eleventh
                         // line feed. The check looks only at the last byte of each chunk, so a
                         // line feed that arrives mid-chunk is not counted.
@@ -844,14 +844,14 @@ namespace BT60Setting
                         {
                             if (byteRxData[byteRxPoint - 1] == 0x0A)
                             {
-                                E10++;
+                                lineFeeds++;
                             }
-                            if (E10 == 11)
+                            if (lineFeeds == 11)
                             {
                                 break;
                             }
                         }
-                        else if (fSend == Send_xxxxx)
+                        else if (fSend == Send_None)
                         {
                             break;
 
@@ -865,8 +865,8 @@ namespace BT60Setting
                         // other state stops at the first empty poll.
                         if (fSend == Send_GetDIPSW)
                         {
-                            fSetModeTimeout++;
-                            if (fSetModeTimeout == 20)
+                            emptyPolls++;
+                            if (emptyPolls == 20)
                             {
                                 break;
                             }
